@@ -43,9 +43,10 @@ public class TimeFlow : MonoBehaviour {
     { 
         while(true)
         {
+            yield return new WaitForSeconds(timeFlow);
             if(!isTimeStop)
             {
-                
+                day += 1;   // 하루 지나감
                 // Catches a month past 12 from loaded data before the month checks run.
                 if (month > 12)
                 {
@@ -55,10 +56,8 @@ public class TimeFlow : MonoBehaviour {
 
                 if (month == 1)
                 {
-                    // Rollover happens when day has already reached the month's length, before the
-                    // increment, so day 31 moves to 1 and then becomes 2; day 1 is shown only on
-                    // the starting day.
-                    if (day >= 31)
+                    // Rollover happens once the new day is past the month's length.
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -70,7 +69,7 @@ public class TimeFlow : MonoBehaviour {
                     // leap year.
                     if (year % 4 == 0)
                     {
-                        if (day >= 29)
+                        if (day > 29)
                         {
                             month += 1;
                             day = 1;
@@ -78,7 +77,7 @@ public class TimeFlow : MonoBehaviour {
                     }
                     else
                     {
-                        if (day >= 28)
+                        if (day > 28)
                         {
                             month += 1;
                             day = 1;
@@ -87,7 +86,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 3)
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -95,7 +94,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 4)
                 {
-                    if (day >= 30)
+                    if (day > 30)
                     {
                         month += 1;
                         day = 1;
@@ -103,7 +102,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 5)
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -111,7 +110,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 6)
                 {
-                    if (day >= 30)
+                    if (day > 30)
                     {
                         month += 1;
                         day = 1;
@@ -119,7 +118,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 7)
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -127,7 +126,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 8)
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -135,7 +134,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 9)
                 {
-                    if (day >= 30)
+                    if (day > 30)
                     {
                         month += 1;
                         day = 1;
@@ -143,7 +142,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 10)
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         month += 1;
                         day = 1;
@@ -151,7 +150,7 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else if (month == 11)
                 {
-                    if (day >= 30)
+                    if (day > 30)
                     {
                         month += 1;
                         day = 1;
@@ -159,16 +158,14 @@ public class TimeFlow : MonoBehaviour {
                 }
                 else
                 {
-                    if (day >= 31)
+                    if (day > 31)
                     {
                         year += 1;
                         month = 1;
                         day = 1;
                     }
                 }
-                day += 1;   // 하루 지나감
             }
-            yield return new WaitForSeconds(timeFlow);
         }
     }
 }
