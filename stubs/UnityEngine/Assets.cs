@@ -63,36 +63,36 @@ namespace UnityEngine
             return prefs;
         }
 
-        static float Get(string key)
+        static string Get(string key)
         {
-            return Read().TryGetValue(key, out string value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0;
+            return Read().TryGetValue(key, out string value) ? value : "0";
         }
 
-        static void Set(string key, float value)
+        static void Set(string key, string value)
         {
             Dictionary<string, string> prefs = Read();
-            prefs[key] = value.ToString(CultureInfo.InvariantCulture);
+            prefs[key] = value;
             File.WriteAllLines(FileName, prefs.Select(pair => pair.Key + "\t" + pair.Value));
         }
 
         public static int GetInt(string key)
         {
-            return (int)Get(key);
+            return int.TryParse(Get(key), out int value) ? value : 0;
         }
 
         public static float GetFloat(string key)
         {
-            return Get(key);
+            return float.Parse(Get(key), CultureInfo.InvariantCulture);
         }
 
         public static void SetInt(string key, int value)
         {
-            Set(key, value);
+            Set(key, value.ToString(CultureInfo.InvariantCulture));
         }
 
         public static void SetFloat(string key, float value)
         {
-            Set(key, value);
+            Set(key, value.ToString(CultureInfo.InvariantCulture));
         }
     }
 
