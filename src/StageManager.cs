@@ -20,7 +20,7 @@ public class StageManager : MonoBehaviour {
     int bounce;
 
     bool isSongEnd;
-    bool isSoneEnd2;
+    bool isFirstSongEnd;
     bool isPass;
     
 	void Start ()   // 패스할 수치 계산
@@ -47,12 +47,12 @@ public class StageManager : MonoBehaviour {
         }
         else
         {
-            if (!isSoneEnd2)
+            if (!isFirstSongEnd)
             {
                 SongEndThird();
             }
 
-            if(isSoneEnd2)
+            if(isFirstSongEnd)
             {
                 SongEnd();
             }
@@ -129,7 +129,7 @@ public class StageManager : MonoBehaviour {
             {
                 // Stage3 has four sprites; index 2 is shown only before the second clip starts,
                 // and a fail after that shows index 1.
-                if(isSoneEnd2)
+                if(isFirstSongEnd)
                 {
                     if (isPass)
                     {
@@ -298,12 +298,12 @@ public class StageManager : MonoBehaviour {
     {
         if(SceneManager.GetActiveScene().name == "Stage3")
         {
-            if (!aSource.isPlaying && !isSoneEnd2)
+            if (!aSource.isPlaying && !isFirstSongEnd)
             {
                 // This local shadows the field but fetches the same SoundManager source.
                 AudioSource aSource = GameObject.Find("SoundManager").GetComponent<AudioSource>();
                 aSource.PlayOneShot(Resources.Load<AudioClip>("dridae"));
-                isSoneEnd2 = true;
+                isFirstSongEnd = true;
             }
         }
     }
