@@ -71,7 +71,7 @@ public class StageManager : MonoBehaviour {
         }
         // Gauge is (saved stats + bounce) / passLine; with stats 400, bounce 100 and passLine 1000
         // it fills to 0.5.
-        GameObject.Find("Image_Gaze").GetComponent<Image>().fillAmount = ((float)PlayerPrefs.GetInt("jjam") + (float)PlayerPrefs.GetInt("vibe") + (float)PlayerPrefs.GetInt("laugh") + (float)PlayerPrefs.GetInt("confidence") + (float)bounce) / (float)passLine;
+        GameObject.Find("Image_Gaze").GetComponent<Image>().fillAmount = ((float)PlayerPrefs.GetInt("jjam") + PlayerPrefs.GetInt("vibe") + PlayerPrefs.GetInt("laugh") + PlayerPrefs.GetInt("confidence") + bounce) / passLine;
     }
 
     /// <summary>
