@@ -300,8 +300,6 @@ public class StageManager : MonoBehaviour {
         {
             if (!aSource.isPlaying && !isFirstSongEnd)
             {
-                // This local shadows the field but fetches the same SoundManager source.
-                AudioSource aSource = GameObject.Find("SoundManager").GetComponent<AudioSource>();
                 aSource.PlayOneShot(Resources.Load<AudioClip>("dridae"));
                 isFirstSongEnd = true;
             }
